@@ -13,6 +13,7 @@ public class FBSharing : MonoBehaviour
 
 	void Awake ()
 	{
+		FB.Init (OnInitComplete, OnHideUnity);
 	}
 
 	void Start ()
