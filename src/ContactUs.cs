@@ -46,8 +46,9 @@ public class ContactUs : MonoBehaviour
 
 	private IEnumerator SendMessage ()
 	{
+		WWW www = new WWW (Constants.hostName + "contact", System.Text.Encoding.UTF8.GetBytes (UserDetailToJson ()));
+		yield return www;
 		ToastScript.showToast1("Sucessfully Send.");
-		yield return null;
 	}
 
 	/// <summary>
