@@ -56,10 +56,9 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float timeScale = 1;
-		public static float deltaTime;
 	}
 
-	public enum KeyCode { A = 97, D = 100 }
+	public enum KeyCode { A, D }
 
 	public struct Touch
 	{

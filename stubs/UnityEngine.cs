@@ -206,19 +206,20 @@ namespace UnityEngine
 		public static void Frame(float seconds, Action input = null)
 		{
 			frameCount++;
-			Time.deltaTime = seconds * Time.timeScale;
-			time += Time.deltaTime;
+			time += seconds * Time.timeScale;
 			List<MonoBehaviour> live = Object.FindObjectsOfType<MonoBehaviour>(false).Where(b => b.enabled).ToList();
 			foreach (MonoBehaviour b in live.Where(b => !b.started)) {
 				b.started = true;
 				call(b, "Start");
 			}
-			List<Action> now = queued.Concat(input == null ? new Action[0] : new[] { input }).ToList();
+			List<Action> now = new List<Action>(queued);
 			queued.Clear();
-			now.ForEach(a => safe(a));
+			if (input != null)
+				now.Add(input);
+			now.ForEach(safe);
 			live.ForEach(b => call(b, "Update"));
 			foreach (Routine r in routines.ToList())
-				if (routines.Contains(r) && r.frame < frameCount && (r.wait is WaitForSeconds ? time >= r.until : true)) {
+				if (routines.Contains(r) && r.frame < frameCount && (!(r.wait is WaitForSeconds) || time >= r.until)) {
 					routines.Remove(r);
 					resume(r);
 				}
