@@ -173,9 +173,9 @@ namespace Example
 				string path = g.name;
 				for (Transform p = g.transform.parent; p != null; p = p.parent)
 					path = p.gameObject.name + "/" + path;
-				now[g.GetInstanceID()] = path + ": " + describe(g);
-				if (!shown.TryGetValue(g.GetInstanceID(), out string was) || was != now[g.GetInstanceID()])
-					said.AppendLine(now[g.GetInstanceID()]);
+				string state = now[g.GetInstanceID()] = path + ": " + describe(g);
+				if (!shown.TryGetValue(g.GetInstanceID(), out string was) || was != state)
+					said.AppendLine(state);
 			}
 			foreach (KeyValuePair<int, string> gone in shown.Where(o => !now.ContainsKey(o.Key)))
 				said.AppendLine(gone.Value.Split(": ")[0] + ": gone");
@@ -198,8 +198,9 @@ namespace Example
 			Image i = g.GetComponent<Image>();
 			if (i != null)
 				d += string.Format(CultureInfo.InvariantCulture, " colour ({0:0.00},{1:0.00},{2:0.00},{3:0.00}) fill {4:0.00}", i.color.r, i.color.g, i.color.b, i.color.a, i.fillAmount);
-			if (g.GetComponent<Animator>() != null)
-				d += " slideUp " + g.GetComponent<Animator>().GetBool("slideUp");
+			Animator a = g.GetComponent<Animator>();
+			if (a != null)
+				d += " slideUp " + a.GetBool("slideUp");
 			return d;
 		}
 	}
