@@ -70,8 +70,8 @@ public static class Constants {
 	// Seconds that practice stays locked after it is reset.
 	public const int BONUS_TIME_DEFAULT_VALUE = 1800;
 
-	public const string FB_SHARE_URL = "https://play.google.com/store/apps/details?id=org.spacetowers";
-	public const string FB_SHARE_TITLE = "Space Towers";
+	public const string FB_SHARE_URL = "https://play.google.com/store/apps/details?id=org.example.towersolitaire";
+	public const string FB_SHARE_TITLE = "Tower Solitaire";
 	public const string FB_SHARE_DESC = "Its Tower Solitaire game try it.";
 
 	// Null until UpdateCurrentProducts has loaded the player's products.
