@@ -738,7 +738,8 @@ public class NewMenu : MonoBehaviour{
     }
 
     /// <summary>
-    /// A response without "success", or an error containing 401, shows the logged-out pop-up.
+    /// An answer without an error and without "success", or an error containing 401, shows the
+    /// logged-out pop-up once; any other error, such as a timeout or an error page, shows nothing.
     /// </summary>
     IEnumerator checkIfUserAuthorized(){
         Debug.Log("checking authorization");
@@ -758,15 +759,15 @@ public class NewMenu : MonoBehaviour{
             Debug.Log("Checking token");
             yield return www;
         
-            if(!www.text.Contains("success")){
+            if(www.error == null && !www.text.Contains("success")){
                 showUnauthorizedPopUp();
-                yield return false;
+                yield break;
             }
             if (www.error != null) {
                 Debug.Log("error: " + www.error);
                 if (www.error.Contains("401")) {
                     showUnauthorizedPopUp();
-                    yield return false;
+                    yield break;
                 }
                 yield return true;
             }

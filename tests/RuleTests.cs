@@ -232,9 +232,13 @@ public class RuleTests : SceneTest
 	}
 
 	[Fact]
-	public void theStoreWaitsForProductsAndARejectedTokenLogsOut()
+	public void theStoreWaitsForProductsAndOnlyARejectedTokenLogsOutOnce()
 	{
 		menu();
+		server.stop();
+		steps("btn_TournamentGame", "btn_TourBackToMenu");
+		Assert.Equal("", text("pp_title"));
+		serve(data => data);
 		Constants.CurrentProducts = null;
 		steps("btn_TriggerStore");
 		Assert.Equal("LOADING...", text("pp_title"));
@@ -242,6 +246,7 @@ public class RuleTests : SceneTest
 		Constants.setNewToken("wrong");
 		steps("btn_DismissPopUp_1", "btn_TournamentGame");
 		Assert.Equal("NOT AUTHORIZED", text("pp_title"));
+		Assert.Single(Manager.Client.hits, "event: Not Authorized Pop Up / Showed / Menu - Tournament / 1");
 		steps("btn_DismissPopUp_1");
 		Assert.Equal(Constants.SCENE_SPLASH, scene);
 	}
