@@ -242,9 +242,11 @@ public class TournamentScoreController : MonoBehaviour {
 
 		WWW www = new WWW(highscore_url);
 		yield return www;
-		// On a network error the coroutine ends without scheduling another poll.
+		// On a network error the next poll is still scheduled 60 seconds on.
 		if(www.error != null){
 			Debug.Log("error: " + www.error);
+			yield return new WaitForSeconds (60);
+			StartCoroutine (fetchRankingsFromAPI ());
 			yield break;
 		}
 		// ToObject throws on text that is not JSON, which also ends this coroutine.

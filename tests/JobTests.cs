@@ -197,6 +197,11 @@ public class JobTests : SceneTest
 		Assert.Equal(2, rows("pn_Grid").Length);
 		Scenes.frames(60);
 		Assert.Equal(2, Regex.Matches(log.ToString(), "GET /highscores/7").Count);
+		server.stop();
+		Scenes.frames(60);
+		serve(data => data);
+		Scenes.frames(60);
+		Assert.Equal(3, Regex.Matches(log.ToString(), "GET /highscores/7").Count);
 	}
 
 	[Fact]
