@@ -503,6 +503,7 @@ public class TournamentScoreController : MonoBehaviour {
 		pn_Grid.GetComponent<UIGrid> ().repositionNow = true;
 		if (list.Count == 0) {
 			txt_NoScores.gameObject.SetActive(true);
+			pn_Grid.transform.parent.GetComponent<UIAnchor>().enabled = true;
 			return;
 		} else {
 			txt_NoScores.gameObject.SetActive(false);
