@@ -315,7 +315,8 @@ public class NewMenu : MonoBehaviour{
 
         if (!FB.IsInitialized)
         {
-            FB.Init();
+            FB.Init(ShareOnFacebook);
+            return;
         }
         FB.ShareLink(new Uri(Constants.FB_SHARE_URL), Constants.FB_SHARE_TITLE, Constants.FB_SHARE_DESC, null, shareResult);
     }
