@@ -195,6 +195,7 @@ public class NewMenu : MonoBehaviour{
     int touch_event = 0;
 
     MenuState menuState;
+    MenuState storeToOpen;
 
     PPState ppState;
 
@@ -825,6 +826,7 @@ public class NewMenu : MonoBehaviour{
             showPopUp(PPState.DEFAULT, "NO CONNECTION", "Unable to establish a connection, please check your internet and try again later.",string.Empty,"OK");
         } else {
             Debug.Log("\t> Not enough credits");
+            storeToOpen = MenuState.STORE_TOURNAMENT;
             showPopUp(PPState.NOT_ENOUGH_CREDITS,"NO CREDITS","You need 2 credits\nto play in the Tournament.","go to store","cancel",getPos_PopUpDefault(false),getPos_PopUpDefault(true));
         }
     }
@@ -1192,7 +1194,7 @@ public class NewMenu : MonoBehaviour{
                 switch(index){
                     case 0:
                         pop_up_showing = false;
-                        setMenuState(MenuState.STORE_TOURNAMENT);
+                        setMenuState(storeToOpen);
                         break;
                     case 1:
                         pop_up_showing = false;
@@ -1376,6 +1378,7 @@ public class NewMenu : MonoBehaviour{
             }
             StartCoroutine( checkIfUserAuthorized() );
             if(!Constants.productsLoaded()){
+                storeToOpen = state;
                 showPopUp(PPState.NOT_ENOUGH_CREDITS,"LOADING...", "The store content was not yet fully loaded.","Try again","cancel");
                 return;
             }
