@@ -480,7 +480,7 @@ public class NewMenu : MonoBehaviour{
     /// <summary>
     /// The profile is sent with the session token. The token in the response header, if any,
     /// replaces the stored one. Local values change only when the server confirms success, and then
-    /// use the server's values.
+    /// use the server's values; a failed request says in a pop-up that nothing was saved.
     /// </summary>
     IEnumerator updateProfile(string username, string country, string city){
         WWWForm form = new WWWForm();
@@ -506,6 +506,10 @@ public class NewMenu : MonoBehaviour{
             Constants.setNewToken(new_token);
         }
 
+        if(www.error != null){
+            showPopUp(PPState.DEFAULT,"NO CONNECTION", "Could not save changes to profile.\n\nPlease try again later",string.Empty,"OK");
+            yield break;
+        }
         JsonData jsonResponse = JsonMapper.ToObject(www.text);
         string isSuccessRes = (string)jsonResponse["success"];
         bool success = isSuccessRes == "true";
