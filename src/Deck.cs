@@ -29,13 +29,13 @@ public class Deck {
 			cardsLeft--;
 			//Determines a random card.
 			int randomCard = Random.Range(0, cardsLeft + 1);
-			//Assigns the random card to a font.
-			int font = cards[randomCard];
+			//Saves the random card.
+			int card = cards[randomCard];
 
 			//Switches the random card number with the card that had its number pulled.
 			cards[randomCard] = cards[cardsLeft];
 			//Reassigns the saved destination number to the shuffled position.
-			cards[cardsLeft] = font;
+			cards[cardsLeft] = card;
 		}
 	}
 }
