@@ -28,8 +28,8 @@ public class SoundOption : MonoBehaviour {
 	/// Reads the stored setting back, so exactly one image shows and matches Constants.getSoundOn.
 	/// </summary>
 	private void updateState(){
-		bool tmp = Constants.getSoundOn ();
-		im_sound_on.SetActive (tmp);
-		im_sound_off.SetActive (!tmp);
+		bool soundOn = Constants.getSoundOn ();
+		im_sound_on.SetActive (soundOn);
+		im_sound_off.SetActive (!soundOn);
 	}
 }
