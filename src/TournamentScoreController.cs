@@ -464,8 +464,8 @@ public class TournamentScoreController : MonoBehaviour {
 			string city = user.city;
 			string country = user.country;
 			DateTime date = user.date;
-			GameObject to_instentite = getFreeRow (index, name, score, date, country, city);
-			pn_GridFree.GetComponent<UIGrid> ().AddChild (to_instentite.transform);
+			GameObject row = getFreeRow (index, name, score, date, country, city);
+			pn_GridFree.GetComponent<UIGrid> ().AddChild (row.transform);
 		}
 
 		for (int i = 0; i < pn_GridFree.GetComponent<UIGrid>().GetChildList().Count; i++) {
@@ -521,8 +521,8 @@ public class TournamentScoreController : MonoBehaviour {
 			string city = user.city;
 			string country = user.country;
 			DateTime date = user.date;
-			GameObject to_instentite = getRow (index, name, score, date, country, city);
-			pn_Grid.GetComponent<UIGrid> ().AddChild (to_instentite.transform);
+			GameObject row = getRow (index, name, score, date, country, city);
+			pn_Grid.GetComponent<UIGrid> ().AddChild (row.transform);
 		}
 		
 		for (int i = 0; i < pn_Grid.GetComponent<UIGrid>().GetChildList().Count; i++) {
@@ -662,28 +662,28 @@ public class TournamentScoreController : MonoBehaviour {
 	/// DAY/WEEK/MONTH leave all three at 1.
 	/// </summary>
 	private void setSelectedButton(Ranking ranking){
-		Color c = btn_Day.GetComponent<Image> ().color;
+		Color d = btn_Day.GetComponent<Image> ().color;
 		Color w = btn_Week.GetComponent<Image> ().color;
 		Color m = btn_Month.GetComponent<Image> ().color;
-		float notselectedalpha = 1f;
-		c.g = notselectedalpha;
-		w.g = notselectedalpha;
-		m.g = notselectedalpha;
-		float selectedalpha = (1f - .25f);
+		float notSelectedGreen = 1f;
+		d.g = notSelectedGreen;
+		w.g = notSelectedGreen;
+		m.g = notSelectedGreen;
+		float selectedGreen = (1f - .25f);
 		switch(ranking){
 		case Ranking.DAY:
-			c.g = selectedalpha;
+			d.g = selectedGreen;
 			break;
 		case Ranking.WEEK:
-			w.g = selectedalpha;
+			w.g = selectedGreen;
 			break;
 		case Ranking.MONTH:
-			m.g = selectedalpha;
+			m.g = selectedGreen;
 			break;
 		default:
 			break;
 		}
-		btn_Day.GetComponent<Image> ().color = c;
+		btn_Day.GetComponent<Image> ().color = d;
 		btn_Week.GetComponent<Image> ().color = w;
 		btn_Month.GetComponent<Image> ().color = m;
 	}
@@ -697,24 +697,24 @@ public class TournamentScoreController : MonoBehaviour {
 		Color n = btn_Nation.GetComponent<Image> ().color;
 		Color g = btn_Global.GetComponent<Image> ().color;
 		Color a = btn_AllTime.GetComponent<Image> ().color;
-		float notselectedalpha = 1f;
-		l.g = notselectedalpha;
-		n.g = notselectedalpha;
-		g.g = notselectedalpha;
-		a.g = notselectedalpha;
-		float selectedalpha = (1f - .25f);
+		float notSelectedGreen = 1f;
+		l.g = notSelectedGreen;
+		n.g = notSelectedGreen;
+		g.g = notSelectedGreen;
+		a.g = notSelectedGreen;
+		float selectedGreen = (1f - .25f);
 		switch(ranking){
 		case Ranking.LOCAL:
-			l.g = selectedalpha;
+			l.g = selectedGreen;
 			break;
 		case Ranking.NATION:
-			n.g = selectedalpha;
+			n.g = selectedGreen;
 			break;
 		case Ranking.GLOBAL:
-			g.g = selectedalpha;
+			g.g = selectedGreen;
 			break;
 		case Ranking.ALLTIME:
-			a.g = selectedalpha;
+			a.g = selectedGreen;
 			break;
 		default:
 			break;
