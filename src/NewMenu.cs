@@ -430,7 +430,6 @@ public class NewMenu : MonoBehaviour{
 
     public void btn_PlayTournament(){
         Completed.SoundManager.instance.PlaySingle(Completed.SoundManager.instance.buttonClick);
-        int round = getCurrentRoundTournament();
 
         if(menuState == MenuState.TOURNAMENT)
         {
@@ -922,8 +921,6 @@ public class NewMenu : MonoBehaviour{
     /// </summary>
     void HandleShowResultAds (ShowResult result)
     {
-        int counter = Constants.getMenuCounter();
-
         if (result != ShowResult.Failed) {
             String remAdsStr = "Remove ALL advertisement \nfor only € 2.29!";
 
@@ -1344,7 +1341,6 @@ public class NewMenu : MonoBehaviour{
     }
 
     void startFreePlay(){
-        int roundNum = getCurrentRoundFreePlay();
 
 
         if(bonusGameIsAvailable()){

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using LitJson;
 using UnityEngine.UI;
 using System;
@@ -278,8 +277,6 @@ public class TournamentScoreController : MonoBehaviour {
 		if ((dict1 == null) || (dict2 == null)) return false;
 		if (dict1.Count != dict2.Count) return false;
 		
-		var valueComparer = EqualityComparer<List<RankedUser>>.Default;
-		
 		foreach (var kvp in dict1) {
 			List<RankedUser> value2;
 			if (!dict2.TryGetValue(kvp.Key, out value2)) return false;
@@ -404,8 +401,7 @@ public class TournamentScoreController : MonoBehaviour {
 		hours 	= Int32.TryParse (arr[1], out hours) ? Int32.Parse(arr[1]) : 0;
 		mins 	= Int32.TryParse (arr[2], out mins) ? Int32.Parse(arr[2]) : 0;
 		secs 	= Int32.TryParse (arr[3], out secs) ? Int32.Parse(arr[3]) : 0;
-		var retval = new TimeSpan (days, hours, mins, secs);
-		return retval;
+		return new TimeSpan (days, hours, mins, secs);
 	}
 
 	/// <summary>
@@ -451,10 +447,6 @@ public class TournamentScoreController : MonoBehaviour {
 		} else {
 			txt_NoFreeScores.gameObject.SetActive(false);
 		}
-		
-		NumberFormatInfo numberFormatInfo = new NumberFormatInfo();
-		numberFormatInfo.NumberGroupSeparator = ".";
-		numberFormatInfo.NumberDecimalSeparator = ",";
 		
 		for (int i = 0; i < list.Count; i++) {
 			RankedUser user = list[i];
@@ -508,10 +500,6 @@ public class TournamentScoreController : MonoBehaviour {
 		} else {
 			txt_NoScores.gameObject.SetActive(false);
 		}
-		
-		NumberFormatInfo numberFormatInfo = new NumberFormatInfo();
-		numberFormatInfo.NumberGroupSeparator = ".";
-		numberFormatInfo.NumberDecimalSeparator = ",";
 		
 		for (int i = 0; i < list.Count; i++) {
 			RankedUser user = list[i];
