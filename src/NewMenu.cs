@@ -1025,7 +1025,7 @@ public class NewMenu : MonoBehaviour{
             if(roundNum > 0){
                 return ("play round " + (roundNum+1)).ToUpper();
             }
-            return "available".ToUpper().ToUpper();
+            return "available".ToUpper();
         } else { 
 
             if(Constants.isInternetConnected() && !Constants.productsLoaded() ){
