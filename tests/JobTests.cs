@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test a job of DESIGN.md, J1 to J19.</summary>
+/// <summary>One test for each job that the menu does.</summary>
 public class JobTests : SceneTest
 {
 	[Fact]
